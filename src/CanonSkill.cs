@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CanonSkill : MonoBehaviour
+{
+    
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+		
+	}
+}

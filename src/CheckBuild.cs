@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class CheckBuild : MonoBehaviour
+{
+    SpriteRenderer spr;
+    // Use this for initialization
+    void Start ()
+    {
+        spr = GetComponent<SpriteRenderer>();
+        CoinManager.GetInstance().OnCoinChanged += new CoinManager.SomeVoidFunction(this.CoinManager_instance_OnCoinChanged);
+    }
+
+    /// <summary>
+    /// Hides the build marker once coins drop below 250 during a level. Nothing here shows it
+    /// again.
+    /// </summary>
+    void CoinManager_instance_OnCoinChanged()
+    {
+        if (WaveManager.Instance != null)
+        {
+            if (CoinManager.instance.Coin < 250)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+    }
+
+    // Update is called once per frame
+    void Update ()
+    {
+        // The sprite is visible only while a WaveManager exists and is enabled.
+        spr.enabled = WaveManager.Instance != null && WaveManager.Instance.enabled;
+    }
+}
