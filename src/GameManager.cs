@@ -119,6 +119,7 @@ public class GameManager : MonoBehaviour
                 yield return new WaitForSeconds(2.1f);
                 mainHero.Init();
                 mainHero.IsInit = true;
+                heroInfos[0].Init(mainHero);
                 mainHero.transform.position = heroPoint.transform.position + new Vector3(0.75f, 0.65f, 0);
                 mainHero.targetPoint.position = heroPoint.transform.position;
                 yield return new WaitForSeconds(1.5f);
@@ -132,6 +133,8 @@ public class GameManager : MonoBehaviour
                 yield return new WaitForSeconds(0.25f);
                 // Without a ship a second hero is spawned at the hero point.
                 SpawnHero(heroPoint.transform.position);
+                mainHero.Init();
+                heroInfos[0].Init(mainHero);
             }
         }
 	}

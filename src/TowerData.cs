@@ -1,0 +1,24 @@
+/// <summary>
+/// One tower type at one level, read from Datas/towerdata.xml.
+/// </summary>
+[System.Serializable]
+public class TowerData
+{
+    public Constant.TOWER_TYPE type;
+    public int level;
+    public int damage;
+    /// <summary>Seconds between attacks.</summary>
+    public float fireRate;
+    public float range;
+    public int price;
+
+    public float GetBattleFirerate()
+    {
+        return fireRate;
+    }
+
+    public int GetDamage()
+    {
+        return damage;
+    }
+}

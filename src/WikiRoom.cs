@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class WikiRoom : MonoBehaviour
+{
+    public Animator anim;
+
+    void Start()
+    {
+        // Kept active briefly at startup like the other rooms, then hidden after 0.5 s.
+        Invoke("Hide", 0.5f);
+    }
+
+    void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Active()
+    {
+        MapController.instance.popup = gameObject;
+        gameObject.SetActive(true);
+        transform.localPosition = Vector3.zero;
+        anim.Play("play", 0, 0);
+        Constant.LogAnalytics("Saga", "select", "wiki room", 0);
+        SoundManager.PlaySound("touch");
+    }
+
+    public void Deactive()
+    {
+        if (MapController.instance.popup == gameObject)
+        {
+            MapController.instance.popup = null;
+        }
+        gameObject.SetActive(false);
+        transform.localPosition = Vector3.right * 3000;
+        SoundManager.PlaySound("touch");
+    }
+}

@@ -1,0 +1,9 @@
+// Unity UI stand-in: Text.
+namespace UnityEngine.UI
+{
+    public class Text : Behaviour
+    {
+        public string text = "";
+        public Color color = Color.white;
+    }
+}
