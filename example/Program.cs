@@ -22,7 +22,8 @@ public static class Program
             line = line.Trim();
             if (line == "" || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            Run(line);
+            try { Run(line); }
+            catch (Exception e) { Console.WriteLine(e); }
         }
     }
 
@@ -61,6 +62,7 @@ public static class Program
         {
             if (arg == null) go.SendMessage(method);
             else if (int.TryParse(arg, out int n)) go.SendMessage(method, n);
+            else if (bool.TryParse(arg, out bool b)) go.SendMessage(method, b);
             else go.SendMessage(method, arg);
         };
         Action once = null;

@@ -13,7 +13,8 @@ public class HeroRoom : MonoBehaviour
 
     void Hide()
     {
-        gameObject.SetActive(false);
+        if (MapController.instance.popup != gameObject)
+            gameObject.SetActive(false);
     }
 
     public void Active()

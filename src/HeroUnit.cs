@@ -153,7 +153,7 @@ public class HeroUnit : MonoBehaviour
 
     protected virtual void StartAttackRange()
     {
-        anim.Play("attack");
+        anim.Play("attack", 0, 0);
         State = STATE.ATTACK;
     }
 

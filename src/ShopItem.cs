@@ -30,7 +30,8 @@ public class ShopItem : MonoBehaviour
 
     void Hide()
     {
-        gameObject.SetActive(false);
+        if (MapController.instance.popup != gameObject)
+            gameObject.SetActive(false);
     }
 
     public void Active()

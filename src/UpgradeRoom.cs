@@ -70,7 +70,8 @@ public class UpgradeRoom : MonoBehaviour {
 	}
 
 	void Deactive () {
-		gameObject.SetActive (false);
+		if (MapController.instance.popup != gameObject)
+			gameObject.SetActive (false);
 	}
 
 	public int GetUpgradeLevel(Constant.TOWER_TYPE pType){

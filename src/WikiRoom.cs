@@ -12,7 +12,8 @@ public class WikiRoom : MonoBehaviour
 
     void Hide()
     {
-        gameObject.SetActive(false);
+        if (MapController.instance.popup != gameObject)
+            gameObject.SetActive(false);
     }
 
     public void Active()
