@@ -241,7 +241,7 @@ public static class Constant
 
     public static void LogUserProperty(string name, string value)
     {
-        FirebaseAnalytics.LogEvent("user_property", name, value);
+        FirebaseAnalytics.SetUserProperty(name, value);
     }
     #endregion
 }

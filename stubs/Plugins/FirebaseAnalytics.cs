@@ -26,7 +26,6 @@ namespace Firebase.Analytics
         }
 
         public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, int parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
+        public static void SetUserProperty(string name, string property) => LogEvent("user_property", new Parameter(name, property));
     }
 }
