@@ -4,6 +4,7 @@ public class HeroRoom : MonoBehaviour
 {
 
     public Animator anim;
+    protected string label = "hero room";
     // Use this for initialization
     void Start()
     {
@@ -23,7 +24,7 @@ public class HeroRoom : MonoBehaviour
         gameObject.SetActive(true);
         transform.localPosition = Vector3.zero;
         anim.Play("play", 0, 0);
-        Constant.LogAnalytics("Saga", "select", "hero room", 0);
+        Constant.LogAnalytics("Saga", "select", label, 0);
         SoundManager.PlaySound("touch");
     }
 

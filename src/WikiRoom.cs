@@ -1,39 +1,10 @@
-using UnityEngine;
-
-public class WikiRoom : MonoBehaviour
+/// <summary>
+/// The wiki room opens and closes like the hero room.
+/// </summary>
+public class WikiRoom : HeroRoom
 {
-    public Animator anim;
-
-    void Start()
+    void Awake()
     {
-        // Kept active briefly at startup like the other rooms, then hidden after 0.5 s.
-        Invoke("Hide", 0.5f);
-    }
-
-    void Hide()
-    {
-        if (MapController.instance.popup != gameObject)
-            gameObject.SetActive(false);
-    }
-
-    public void Active()
-    {
-        MapController.instance.popup = gameObject;
-        gameObject.SetActive(true);
-        transform.localPosition = Vector3.zero;
-        anim.Play("play", 0, 0);
-        Constant.LogAnalytics("Saga", "select", "wiki room", 0);
-        SoundManager.PlaySound("touch");
-    }
-
-    public void Deactive()
-    {
-        if (MapController.instance.popup == gameObject)
-        {
-            MapController.instance.popup = null;
-        }
-        gameObject.SetActive(false);
-        transform.localPosition = Vector3.right * 3000;
-        SoundManager.PlaySound("touch");
+        label = "wiki room";
     }
 }
