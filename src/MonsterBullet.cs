@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -24,11 +23,7 @@ public class MonsterBullet : MonoBehaviour
         transform.position = Vector3.MoveTowards(transform.position, mark, speed * Time.deltaTime);
         if (transform.position == mark)
         {
-            List<UnitBody> bodies = BuffZone.GetBodies(mark, range);
-            for (int i = 0; i < bodies.Count; i++)
-            {
-                bodies[i].TakeDamage(damage);
-            }
+            EnemyExplosion.Hurt(mark, range, damage);
             MyPool.DespawnObj("World1", transform);
         }
     }

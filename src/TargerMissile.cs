@@ -38,11 +38,7 @@ public class TargerMissile : MonoBehaviour
         transform.position = Vector3.MoveTowards(transform.position, mark, speed * Time.deltaTime);
         if (transform.position == mark)
         {
-            List<UnitBody> bodies = BuffZone.GetBodies(mark, range);
-            for (int i = 0; i < bodies.Count; i++)
-            {
-                bodies[i].TakeDamage(damage);
-            }
+            EnemyExplosion.Hurt(mark, range, damage);
             MyPool.DespawnObj("Bullets", transform);
         }
     }
