@@ -74,7 +74,8 @@ public class HeroUnit : MonoBehaviour
     public virtual void DoUpdate()
     {
         timeAttack += Time.deltaTime;
-        if (State != STATE.DEATH)
+        // Targets are kept through an attack or skill, whose clip events still aim at them.
+        if (State == STATE.IDLE || State == STATE.MOVE)
         {
             FindTarget();
         }

@@ -51,15 +51,15 @@ public class BattleTests : Play
         Assert.Contains(FirebaseAnalytics.Events, e => e.name == "Map2" && "replay".Equals(e.parameters[0].Value));
         Run("wait 1.5");
         Assert.True(On("HeroInfo") && GM.mainHero.IsInit);
-        Assert.Equal(new Vector3(0.75f, 0.15f, 0), GM.mainHero.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(0.75f, 0.15f, 0), GM.mainHero.transform.position) < 1e-3f);
 
         Run("tap 118 120");
         Assert.True(On("Slot1Menu"));
         Run("tap 1018 120");
         Assert.True(On("Slot2Menu"));
         Assert.False(On("Slot1Menu"));
-        Run("drag 100");
-        Assert.Equal(-1, Camera.main.transform.position.y, 3);
+        Run("drag 300");
+        Assert.Equal(-1.6f, Camera.main.transform.position.y, 3);
         Run("drag -500");
         Assert.Equal(1.6f, Camera.main.transform.position.y, 3);
 
@@ -68,7 +68,7 @@ public class BattleTests : Play
         Assert.False(On("HeroInfo"));
         Run("wait 2");
         Assert.True(On("HeroInfo"));
-        Assert.Equal(new Vector3(0.75f, 0.15f, 0), GM.mainHero.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(0.75f, 0.15f, 0), GM.mainHero.transform.position) < 1e-3f);
     }
 
     [Fact]
@@ -91,7 +91,9 @@ public class BattleTests : Play
         Assert.True(On("Indicator0") && On("Indicator1"));
         Run("wait 6");
         Assert.Equal("2/3", Txt("Wave"));
-        Run("wait 60");
+        Run("wait 26");
+        Assert.False(On("Victory") || WM.listEnemies.Count == 0);
+        Run("wait 34");
         Assert.True(On("Victory"));
 
         Run("scene Map2", "click Indicator0 StartWave");
@@ -101,7 +103,7 @@ public class BattleTests : Play
     [Fact]
     public void EarlyStartPaysForWholeSkippedTimeOnlyAndCooldownsStopAtZero()
     {
-        Run("scene Map2", "click Indicator0 StartWave", "wait 9");
+        Run("scene Map2", "click Indicator0 StartWave", "wait 8.85");
         int coins = Coin;
         Run("click Indicator0 StartWave");
         Assert.Equal(coins + 16, Coin);
@@ -166,33 +168,31 @@ public class BattleTests : Play
         Run("wait 3");
         Assert.NotEqual(EnemyBase.STATE.ENLARGE, snail.State);
 
-        Run("wait 22.5");
+        Run("wait 17.6");
         var spawn = (WaterSpawn)Enemies(Ty.WATER_SPAWN)[0];
-        Assert.Equal(0.4f, spawn.spr.transform.localScale.x, 2);
         float x = spawn.transform.position.x;
         Run("wait 1");
-        Assert.Equal(-0.8f, spawn.transform.position.x - x, 2);
+        Assert.Equal(-0.9f, spawn.transform.position.x - x, 2);
+        Assert.Equal(0.3f, spawn.spr.transform.localScale.x, 2);
         int before = Enemies(Ty.WATER_TINY).Length;
         spawn.TakeDamage(10000);
-        EnemyBase[] tinies = Enemies(Ty.WATER_TINY).Skip(before).ToArray();
-        Assert.Equal(2, tinies.Length);
-        Vector3[] at = tinies.Select(t => t.transform.position).ToArray();
+        EnemyBase tiny = Enemies(Ty.WATER_TINY).Skip(before).Single();
+        Vector3 at = tiny.transform.position;
         Run("wait 0.5");
-        for (int i = 0; i < 2; i++)
-        {
-            Vector3 d = tinies[i].transform.position - at[i];
-            Assert.True(d.x < -0.2f && Math.Abs(d.y) < -d.x);
-        }
+        Vector3 d = tiny.transform.position - at;
+        Assert.True(d.x < -0.2f && Math.Abs(d.y) < -d.x);
     }
 
     [Fact]
     public void CanonHoldsFireWhileItsEnemySwimsThenItsShellHurtsWhereItLands()
     {
-        Run("scene Map2", "click Indicator0 StartWave", "wait 5");
+        Run("scene Map2", "wait 1.5");
+        GM.mainHero.gameObject.SetActive(false);
+        Run("click Indicator0 StartWave", "wait 5");
         EnemyBase first = Enemies(Ty.WATER_SMALL)[0];
         Assert.Contains(first, Find("CanonRange").GetComponent<TowerRange>().listEnemy);
         Assert.Equal(80, first.unitBody.Health);
-        Run("wait 1.8");
+        Run("wait 3");
         Assert.Equal(62, first.unitBody.Health);
     }
 

@@ -32,9 +32,9 @@ public class MenuAndMapTests : Play
         Run("click Story OnContinue", "wait 4");
         Assert.Equal("MapSelect", Application.loadedLevelName);
 
-        Run("scene Menu", "wait 3.1", "click Menu OnStart");
+        Run("scene Menu", "wait 3.1", "click Menu OnStart", "key Escape");
         Assert.True(On("Story"));
-        Assert.False(On("GameMode"));
+        Assert.False(On("GameMode") || On("ExitPopup"));
         Assert.Equal(2, Pref("play_count"));
     }
 

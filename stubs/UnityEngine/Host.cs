@@ -126,9 +126,12 @@ namespace UnityEngine
         public static void MouseUp(int button = 0) => mouseUp.Add(button);
         public static void Seed(int seed) => Random.rng = new System.Random(seed);
 
-        /// <summary>For tests: drops every object, asset, scene, pref, timer and pending load; timeScale 1.</summary>
+        /// <summary>For tests: unloads the scene, then drops every object, asset, scene, pref, timer and pending load; timeScale 1.</summary>
         public static void Reset()
         {
+            // The scene unloads as on a scene change (OnDisable, OnDestroy), so no static event keeps a dropped object.
+            foreach (GameObject go in objects.ToArray())
+                if (go.inScene && !go.destroyed && go.transform._parent is null) Destroy(go);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
