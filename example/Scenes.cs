@@ -197,7 +197,7 @@ public static class Scenes
             var b = Add<ButtonHero>(n, hr.transform);
             b.heroType = h;
             b.selected = Obj(n + "Selected", b.transform);
-            b.tick = Label(n + "Tick", b.transform, "chosen").gameObject;
+            b.tick = Label(n + "Tick", b.transform, "chosen", false).gameObject;
             b.lockImg = Label(n + "Lock", b.transform, "locked").gameObject;
         }
 

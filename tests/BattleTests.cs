@@ -12,9 +12,6 @@ public class BattleTests : Play
     static GameManager GM => GameManager.instance;
     static WaveManager WM => WaveManager.Instance;
     static int Coin => CoinManager.instance.Coin;
-    static bool On(string n) => Find(n).activeInHierarchy;
-    static string Txt(string n) => Find(n).GetComponent<Text>().text;
-    static bool Plays(string n, string s) => Find(n).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(s);
     static EnemyBase[] Enemies(Ty t) => WM.listEnemies.Where(e => e.type == t).ToArray();
 
     /// <summary>A bare body with 1000 health; only its frozen mark is its own.</summary>

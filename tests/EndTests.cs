@@ -7,18 +7,6 @@ using Hero = HeroData.HERO_TYPE;
 /// <summary>Jobs 22-27 and the rules of stars, victory and item stock.</summary>
 public class EndTests : Play
 {
-    static void Until(Func<bool> done, float seconds = 150)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.02f) Host.Frame();
-        Assert.True(done());
-    }
-
-    static T Get<T>(string name) => Find(name).GetComponent<T>();
-
-    static string Text(string name) => Get<Text>(name).text;
-
-    static bool On(string name) => Find(name) != null && Find(name).activeInHierarchy;
-
     /// <summary>The player's way into a battle: the level's button on the map, then Battle.</summary>
     static void Open(int level) => Run("scene MapSelect", "click Level" + level + " OnClick", "click LevelInfo OnClick", "wait 4");
 
@@ -55,14 +43,14 @@ public class EndTests : Play
         Open(6);
         Run("click Indicator0 StartWave");
         Until(() => On("VictoryButtons"));
-        Assert.Equal("20", Text("Heart"));
+        Assert.Equal("20", Txt("Heart"));
         Assert.True(On("VictoryStar1") && On("VictoryStar2") && On("VictoryStar3"));
         Assert.Equal(3, PlayerPrefs.GetInt("stars_6"));
         Assert.Equal(1, PlayerPrefs.GetInt("done_mode_6"));
         Assert.Equal(7, PlayerPrefs.GetInt("current_level"));
         Assert.True(Constant.IsUnlockHero(Hero.NOVA));
         Assert.False(Constant.IsUnlockHero(Hero.PODI));
-        Assert.Equal(CoinManager.instance.GemGame.ToString(), Text("VictoryGems"));
+        Assert.Equal(CoinManager.instance.GemGame.ToString(), Txt("VictoryGems"));
         Assert.False(On("X2Gem"));
         Run("click Victory OnContinue");
         Assert.Equal("MapSelect", Application.loadedLevelName);
@@ -77,8 +65,8 @@ public class EndTests : Play
         Run("wait 2", "click GameManager DecreaseHeart 20", "wait 0.1");
         Assert.True(On("GameOver"));
         Assert.Equal(0f, Time.timeScale);
-        Assert.StartsWith("*You may need to upgrade towers", Text("GameOverGuide"));
-        Assert.Equal("Upgrade towers", Text("GameOverButton"));
+        Assert.StartsWith("*You may need to upgrade towers", Txt("GameOverGuide"));
+        Assert.Equal("Upgrade towers", Txt("GameOverButton"));
         Run("click GameOver OnMoreHeroes", "wait 5");
         Assert.Equal("MapSelect", Application.loadedLevelName);
         Assert.True(On("UpgradeRoom"));
@@ -139,9 +127,9 @@ public class EndTests : Play
         Assert.False(On("BuildMarker1"));
 
         Run("click GameManager OnVictory", "wait 2.1");
-        Assert.Equal("Unlocked: Lightning Tower", Text("UnlockTitle"));
-        Assert.Equal("Its bolt jumps from enemy to enemy.", Text("UnlockDes1"));
-        Assert.Equal(" Each jump deals less damage.", Text("UnlockDes2"));
+        Assert.Equal("Unlocked: Lightning Tower", Txt("UnlockTitle"));
+        Assert.Equal("Its bolt jumps from enemy to enemy.", Txt("UnlockDes1"));
+        Assert.Equal(" Each jump deals less damage.", Txt("UnlockDes2"));
     }
 
     [Theory]
@@ -188,7 +176,7 @@ public class EndTests : Play
             Until(() => On("VictoryButtons"), 5);
             Assert.False(On("X2Gem"));
             Assert.Equal(6, PlayerPrefs.GetInt("gem"));
-            Assert.Equal("6", Text("VictoryGems"));
+            Assert.Equal("6", Txt("VictoryGems"));
         }
         finally
         {
@@ -207,7 +195,7 @@ public class EndTests : Play
         Assert.Equal(0, PlayerPrefs.GetInt("item_OIL"));
         Assert.False(On("ItemSelected"));
         Run("click ItemButton OnClick");
-        Assert.Equal("0", Text("Item_OILCount"));
+        Assert.Equal("0", Txt("Item_OILCount"));
         Assert.Equal(Color.black, Get<Image>("Item_OIL").color);
     }
 }

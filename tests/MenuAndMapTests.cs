@@ -8,9 +8,6 @@ using Xunit;
 /// <summary>Jobs 1-8 (menu, loading, world map and its rooms) and the saved values they rest on.</summary>
 public class MenuAndMapTests : Play
 {
-    static bool On(string n) => Find(n).activeInHierarchy;
-    static string Txt(string n) => Find(n).GetComponent<Text>().text;
-    static bool Plays(string n, string s) => Find(n).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(s);
     static int Pref(string k) => PlayerPrefs.GetInt(k, 0);
     static bool Logged(string label) => FirebaseAnalytics.Events.Any(e => e.parameters.Any(p => label.Equals(p.Value)));
 

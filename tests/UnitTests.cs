@@ -10,14 +10,6 @@ public class UnitTests : Play
 {
     static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
 
-    /// <summary>Frames until done holds, at most that many seconds.</summary>
-    static void Until(Func<bool> done, float seconds = 120)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.02f) Host.Frame();
-        Assert.True(done());
-    }
-
-    static T Get<T>(string name) => Find(name).GetComponent<T>();
 
     [Fact]
     public void Hammer_HitsWhatIsInRangeAndItsIceChargeFreezes()
