@@ -9,8 +9,6 @@ public class TowerData
     public int damage;
     /// <summary>Seconds between attacks.</summary>
     public float fireRate;
-    public float range;
-    public int price;
 
     public float GetBattleFirerate()
     {
