@@ -1,4 +1,4 @@
-// Simple Waypoint System (Mr1) plug-in stand-in: the host registers paths with AddPath.
+// Mr1 waypoint plug-in stand-in: the host registers paths with AddPath.
 using System.Collections.Generic;
 using UnityEngine;
 
