@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-
     public struct AnimatorStateInfo
     {
         readonly string state;
@@ -24,7 +22,6 @@ namespace UnityEngine
 
         Dictionary<string, State> states = new Dictionary<string, State>();
         string first;
-        public AnimatorUpdateMode updateMode;
         [NonSerialized] string current;
         [NonSerialized] float time;
         [NonSerialized] bool ended;
@@ -59,7 +56,7 @@ namespace UnityEngine
         internal void Advance()
         {
             if (ended || Current == null || !states.TryGetValue(Current, out State s)) return;
-            time += updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+            time += Time.deltaTime;
             if (time < s.length - 1e-4f) return;
             ended = true;
             int p = plays;

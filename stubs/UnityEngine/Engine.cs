@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         public static bool GetKeyDown(KeyCode key) => Host.keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => Host.keys.Contains(key);
-        public static bool GetKey(KeyCode key) => Host.keys.Contains(key);
         public static bool GetMouseButtonUp(int button) => Host.mouseUp.Contains(button);
     }
 
@@ -108,15 +107,10 @@ namespace UnityEngine
         static readonly SortedDictionary<string, object> prefs = new SortedDictionary<string, object>(StringComparer.Ordinal);
 
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value;
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
 
         /// <summary>For the host: every pref by key.</summary>
         public static IEnumerable<KeyValuePair<string, object>> All() => prefs;

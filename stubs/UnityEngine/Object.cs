@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (host program), not the engine: Object and the field attributes.
+// Stand-in for the Unity engine (host program), not the engine: Object and SerializeField.
 using System;
 using System.Linq;
 
@@ -33,9 +33,4 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
@@ -25,8 +24,6 @@ namespace UnityEngine
             get => points.Length;
             set => System.Array.Resize(ref points, value);
         }
-
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
     }
 
     public class TrailRenderer : Renderer
