@@ -212,6 +212,37 @@ public class EnemyBase : MonoBehaviour
         target = aBody;
     }
 
+    /// <summary>
+    /// For the ally body at pos: keeps target while it lives within range, else blocks the first free
+    /// enemy within range; subTarget is another enemy within range.
+    /// </summary>
+    public static void FindTargets(UnitBody body, Vector3 pos, float range, ref EnemyBase target, out EnemyBase subTarget)
+    {
+        if (target != null && (target.IsDeath() || Vector2.Distance(pos, target.transform.position) > range))
+        {
+            target.SetTarget(null);
+            target = null;
+        }
+        subTarget = null;
+        for (int i = 0; i < WaveManager.Instance.listEnemies.Count; i++)
+        {
+            EnemyBase enemy = WaveManager.Instance.listEnemies[i];
+            if (enemy == target || Vector2.Distance(pos, enemy.transform.position) > range)
+            {
+                continue;
+            }
+            if (target == null && enemy.target == null)
+            {
+                target = enemy;
+                enemy.SetTarget(body);
+            }
+            else if (subTarget == null)
+            {
+                subTarget = enemy;
+            }
+        }
+    }
+
     public void InitFreeze(float time)
     {
         unitBody.InitFreeze(time);

@@ -99,35 +99,8 @@ public class HeroUnit : MonoBehaviour
     /// </summary>
     void FindTarget()
     {
-        if (_target != null && (_target.IsDeath() || !InRange(_target)))
-        {
-            _target.SetTarget(null);
-            _target = null;
-        }
-        subTarget = null;
-        for (int i = 0; i < WaveManager.Instance.listEnemies.Count; i++)
-        {
-            EnemyBase enemy = WaveManager.Instance.listEnemies[i];
-            if (enemy == _target || !InRange(enemy))
-            {
-                continue;
-            }
-            if (_target == null && enemy.target == null)
-            {
-                _target = enemy;
-                enemy.SetTarget(body);
-            }
-            else if (subTarget == null)
-            {
-                subTarget = enemy;
-            }
-        }
+        EnemyBase.FindTargets(body, model.position, data.range, ref _target, out subTarget);
         rangeTarget = _target != null ? _target : subTarget;
-    }
-
-    bool InRange(EnemyBase enemy)
-    {
-        return Vector2.Distance(model.position, enemy.transform.position) <= data.range;
     }
 
     public virtual void OnIdleUpdate()

@@ -56,40 +56,13 @@ public class SummonUnit : MonoBehaviour
             State = STATE.DEATH;
             return;
         }
-        FindTarget();
+        EnemyBase.FindTargets(body, transform.position, range, ref target, out subTarget);
         timeAttack += Time.deltaTime;
         if ((target != null || subTarget != null) && timeAttack >= body.fireRate)
         {
             timeAttack = 0;
             anim.Play("attack", 0, 0);
             MeleeAttack();
-        }
-    }
-
-    void FindTarget()
-    {
-        if (target != null && (target.IsDeath() || Vector2.Distance(transform.position, target.transform.position) > range))
-        {
-            target.SetTarget(null);
-            target = null;
-        }
-        subTarget = null;
-        for (int i = 0; i < WaveManager.Instance.listEnemies.Count; i++)
-        {
-            EnemyBase enemy = WaveManager.Instance.listEnemies[i];
-            if (enemy == target || Vector2.Distance(transform.position, enemy.transform.position) > range)
-            {
-                continue;
-            }
-            if (target == null && enemy.target == null)
-            {
-                target = enemy;
-                enemy.SetTarget(body);
-            }
-            else if (subTarget == null)
-            {
-                subTarget = enemy;
-            }
         }
     }
 
