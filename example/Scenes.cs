@@ -453,7 +453,6 @@ public static class Scenes
     static void Tutorial(Transform ui)
     {
         var tut = Add<Map1Tutorial>("Tutorial", ui);
-        tut.gameObject.AddComponent<TutorialClose>();
         tut.popup = Rect("TutorialPopup", tut.transform, false).gameObject.AddComponent<CanvasGroup>();
         string[] pages = { "Tap a flag to call a wave.", "Tap a slot to build.", "Pick an item, then touch the map." };
         tut.tuts = new GameObject[3];
@@ -641,8 +640,3 @@ public class ClipEvents : MonoBehaviour
     void OnExplosion() { Up("OnExplosion"); }
 }
 
-/// <summary>A second listener on the tutorial's close button: Map1 deploys no hero by itself.</summary>
-public class TutorialClose : MonoBehaviour
-{
-    void OnClose() { GameManager.instance.SpawnHero(); }
-}

@@ -16,7 +16,7 @@ public class GameItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Darkens the icon when no items remain, or when the same expTime/oilTime limits that OnClick
+    /// Darkens the icon when no items remain, or when the same expTime/heartTime/oilTime limits that OnClick
     /// enforces are already reached.
     /// </summary>
     public void Init()
@@ -33,7 +33,7 @@ public class GameItem : MonoBehaviour
             {
                 GetComponent<Image>().color = Color.black;
             }
-            if (type == ShopItem.ITEM_TYPE.HEALTH && ButtonGameItem.instance.expTime >= 2)
+            if (type == ShopItem.ITEM_TYPE.HEALTH && ButtonGameItem.instance.heartTime >= 2)
             {
                 GetComponent<Image>().color = Color.black;
             }
@@ -53,7 +53,7 @@ public class GameItem : MonoBehaviour
             {
                 return;
             }
-            if (type == ShopItem.ITEM_TYPE.HEALTH && ButtonGameItem.instance.expTime >= 2)
+            if (type == ShopItem.ITEM_TYPE.HEALTH && ButtonGameItem.instance.heartTime >= 2)
             {
                 return;
             }

@@ -208,13 +208,12 @@ public class GameManager : MonoBehaviour
     {
         if (pause)
         {
-            // Stored speed is not restored; unpausing always returns to normal speed.
             pauseTimeScale = Time.timeScale;
             Time.timeScale = 0;
         }
         else
         {
-            Time.timeScale = 1f;
+            Time.timeScale = pauseTimeScale;
         }
         SoundManager.PlaySound("touch");
     }

@@ -37,6 +37,7 @@ public class HeroInfo : MonoBehaviour {
         controller.OnExpGain += OnGainExp;
         controller.OnLevelUp += OnLevelUp;
         controller.body.OnChangeHeart += OnChangeHearth;
+        controller.OnDeselect += () => Select(false);
     }
 
     void Update()
@@ -54,9 +55,8 @@ public class HeroInfo : MonoBehaviour {
     }
 
     public void OnClick() {
-        // Tests the GameObject reference, not its active state, so the else branch never runs.
-        selected.SetActive(!isSelect);
-        if (selected)
+        Select(!isSelect);
+        if (isSelect)
         {
             controller.Select();
         }

@@ -8,7 +8,7 @@ public class HeroRoom : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Kept active briefly at startup, then hidden after 0.5 s.
+        // Kept active briefly at startup, then hidden after 0.5 s unless it is the open popup.
         Invoke("Hide", 0.5f);
     }
 

@@ -20,6 +20,7 @@ public class HeroUnit : MonoBehaviour
 
     public System.Action OnExpGain;
     public System.Action OnLevelUp;
+    public System.Action OnDeselect;
 
     protected HeroData data;
     protected int level;
@@ -222,6 +223,10 @@ public class HeroUnit : MonoBehaviour
     public void Deselect()
     {
         EasyTouch.On_SimpleTap -= OnTap;
+        if (OnDeselect != null)
+        {
+            OnDeselect();
+        }
     }
 
     void OnDisable()

@@ -16,13 +16,14 @@ public class Map1Tutorial : MonoBehaviour {
 	}
 
 	public void OnNext() {
+		if (step == tuts.Length - 1) return;
 		step++;
-		// No bounds check: calling this on the last tutorial page runs past the end of tuts.
 		tuts[step - 1].SetActive(false);
 		tuts[step].SetActive(true);
 	}
 
 	public void OnClose() {
 		gameObject.SetActive(false);
+		GameManager.instance.SpawnHero();
 	}
 }

@@ -58,7 +58,7 @@ public class MeleeUnit : BarrackUnit {
 			timeCountAttack -= Time.deltaTime;
 		}
 
-		if (controller.Skill2 > 1) {
+		if (controller.Skill2 > 1 && State != STATE.DEATH) {
 			timeCountRecovery += Time.deltaTime;
 			if (timeCountRecovery >= 1) {
 				// Subtracts instead of resetting, so leftover time counts toward the next second.

@@ -65,7 +65,7 @@ public class UpgradeRoom : MonoBehaviour {
 		Constant.LogAnalytics ("Upgrade Room", "information", "current_laser_level" + laserLevel);
 		Constant.LogAnalytics ("Upgrade Room", "information", "current_reforcement_level" + reforcementLevel);
 		Constant.LogAnalytics ("Upgrade Room", "information", "current_rocket_level" + rocketLevel);
-		// Runs Awake's setup while active, then hides itself after 0.5s until Active opens it.
+		// Runs Awake's setup while active, then hides itself after 0.5s unless it is the open popup.
 		Invoke ("Deactive", 0.5f);
 	}
 

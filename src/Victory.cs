@@ -108,7 +108,7 @@ public class Victory : MonoBehaviour {
 	void Update(){
 		if (canCount) {
 			// Each counter grows by half its total per second, so it finishes in about two
-			// seconds; gems set the end, and exp and kill show their last floored values.
+			// seconds; gems set the end, where exp and kill show the hero's totals.
 			if (countGem < CoinManager.instance.GemGame) {
 				countGem += (CoinManager.instance.GemGame / 2f * Time.unscaledDeltaTime);
 				if (countExp < GameManager.instance.mainHero.ExpAcquire) {
@@ -123,8 +123,8 @@ public class Victory : MonoBehaviour {
 			} else {
 				canCount = false;
 				txtGems.text = CoinManager.instance.GemGame + "";
-				txtExp.text = "Exp: " + Mathf.Floor (countExp);
-				txtKill.text = "Kill: " + Mathf.Floor (countKill);
+				txtExp.text = "Exp: " + GameManager.instance.mainHero.ExpAcquire;
+				txtKill.text = "Kill: " + GameManager.instance.mainHero.Kill;
 				bts.gameObject.SetActive (true);
 			}
 		}

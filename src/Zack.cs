@@ -15,7 +15,7 @@ public class Zack : HeroUnit
 
         if (rangeTarget != null)
         {
-            rangeTarget.TakeDamage(GetDamage(), SoundText.TEXT.KEEE);
+            rangeTarget.TakeDamage(GetDamage(), SoundText.TEXT.KEEE, 0, body);
         }
 
         SoundManager.PlaySound("zack_shoot");

@@ -27,13 +27,13 @@ public class EndTests : Play
         Assert.Equal(0f, Time.timeScale);
         Run("key P");
         Assert.Equal(2f, Time.timeScale);
-        Run("click GameManager SpeedDown");
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(On("SpeedUp") && !On("SpeedDown"));
         Run("click GameManager OnPause true");
         Assert.Equal(0f, Time.timeScale);
         Run("click GameManager OnPause false");
+        Assert.Equal(2f, Time.timeScale);
+        Run("click GameManager SpeedDown");
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(On("SpeedUp") && !On("SpeedDown"));
     }
 
     [Fact]
@@ -79,8 +79,11 @@ public class EndTests : Play
         Assert.True(On("Tut1"));
         Run("click Tutorial OnNext");
         Assert.True(On("Tut2") && !On("Tut1"));
-        Run("click Tutorial OnClose");
+        Run("click Tutorial OnNext", "click Tutorial OnNext");
+        Assert.True(On("Tut3") && !On("Tut2"));
+        Run("click Tutorial OnClose", "wait 3.5");
         Assert.False(On("Tutorial"));
+        Assert.True(On("HeroInfo"));
 
         Run("scene Map7", "click Indicator0 StartWave");
         var soldier = Get<BarrackUnit>("Soldier1").Body;
@@ -149,8 +152,12 @@ public class EndTests : Play
         PlayerPrefs.SetInt("current_level", 12);
         PlayerPrefs.SetInt("game_mode", 2);
         Open(11);
-        Run("wait 2", "click GameManager DecreaseHeart 5", "click GameManager OnVictory", "wait 4");
+        Run("wait 2");
+        GameManager.instance.mainHero.OnKill(7);
+        Run("click GameManager DecreaseHeart 5", "click GameManager OnVictory");
+        Until(() => On("VictoryButtons"), 5);
         Assert.True(On("VictoryStar2") && !On("VictoryStar3"));
+        Assert.Equal(("Kill: 1", "Exp: 7"), (Txt("VictoryKill"), Txt("VictoryExp")));
         Assert.Equal(2, PlayerPrefs.GetInt("stars_11"));
         Assert.Equal(2, PlayerPrefs.GetInt("done_mode_11"));
         Assert.Equal(12, PlayerPrefs.GetInt("current_level"));

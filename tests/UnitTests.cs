@@ -27,7 +27,7 @@ public class UnitTests : Play
     [Fact]
     public void Barracks_SoldiersBlockAndFightDieAndComeBack()
     {
-        Run("scene Map1", "click Barrack UpgradeSkill 2", "click Indicator0 StartWave");
+        Run("scene Map1", "click Barrack UpgradeSkill 2", "click Barrack UpgradeSkill 2", "click Indicator0 StartWave");
         var soldier = Get<BarrackUnit>("Soldier1");
         Until(() => soldier.State == BarrackUnit.STATE.ATTACK);
         EnemyBase foe = All<EnemyBase>().Single(e => e.target == soldier.Body);
@@ -41,6 +41,7 @@ public class UnitTests : Play
         Assert.Null(foe.target);
         Run("wait 9.8");
         Assert.Equal(BarrackUnit.STATE.DEATH, soldier.State);
+        Assert.Equal(0, soldier.Body.Health);
         Run("wait 0.2");
         Assert.NotEqual(BarrackUnit.STATE.DEATH, soldier.State);
         Assert.Equal(250, soldier.Body.Health); // the health skill
@@ -80,8 +81,13 @@ public class UnitTests : Play
         Assert.NotEqual(HeroUnit.STATE.DEATH, hero.State);
         Assert.Equal(1f, Get<Image>("HeroInfoHealth").fillAmount);
 
-        Run("click HeroInfo OnClick", "tap 668 220", "wait 2");
+        Run("click HeroInfo OnClick", "click HeroInfo OnClick", "tap 668 220");
+        Assert.False(On("HeroInfoSelected"));
+        Run("click HeroInfo OnClick");
+        Assert.True(On("HeroInfoSelected"));
+        Run("tap 668 220", "wait 2");
         Assert.True(hero.model.position == new Vector3(1, -1, 0));
+        Assert.False(On("HeroInfoSelected"));
     }
 
     [Fact]
@@ -104,6 +110,7 @@ public class UnitTests : Play
         Until(() => Get<Collider2D>("SlowZone").enabled, 20);
         Until(() => zack.body.buffValue == 0.1f, 5);
         Assert.Equal(15, zack.GetDamage());
+        Until(() => zack.Kill > 0, 60);
         zack.body.Health = 135;
         Assert.Equal(30, zack.GetDamage());
     }
@@ -127,7 +134,7 @@ public class UnitTests : Play
     [Fact]
     public void Items_ChosenItemActsWhereTheMapIsTouchedAndStockFallsByOne()
     {
-        string[] items = { "HEALTH", "SHIELD" };
+        string[] items = { "EXP", "EXP", "HEALTH", "SHIELD" };
         foreach (string it in items) PlayerPrefs.SetInt("item_" + it, 2);
         Run("scene Map3", "wait 4");
         foreach (string it in items) Run("click ItemButton OnClick", "click Item_" + it + " OnClick", "touchup 568 270");
