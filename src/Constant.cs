@@ -88,7 +88,7 @@ public static class Constant
 
     public static void SetlevelStars(int level, int stars)
     {
-        SetIntPref("stars_" + level, stars);
+        SetIntPref("stars_" + level, Mathf.Max(stars, GetLevelStars(level)));
     }
 
     public static bool IsDoneLevel(int level)

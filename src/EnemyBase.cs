@@ -54,7 +54,10 @@ public class EnemyBase : MonoBehaviour
 
     void Update()
     {
-        DoUpdate();
+        if (!isDeath)
+        {
+            DoUpdate();
+        }
     }
 
     public virtual void DoUpdate()

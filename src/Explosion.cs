@@ -49,7 +49,7 @@ public class Explosion : MonoBehaviour
         }
         else
         {
-            col.SendMessage("TakeDamage", damage);
+            col.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -82,7 +82,14 @@ public class HeroUnit : MonoBehaviour
         }
         switch (State)
         {
-            case STATE.IDLE: OnIdleUpdate(); break;
+            case STATE.IDLE:
+                OnIdleUpdate();
+                if (State == STATE.IDLE && rangeTarget != null && timeAttack >= data.fireRate)
+                {
+                    timeAttack = 0;
+                    StartAttackRange();
+                }
+                break;
             case STATE.MOVE: OnMoveUpdate(); break;
             case STATE.ATTACK: OnAttackUpdate(); break;
             case STATE.SKILL1: OnSkill1Update(); break;
@@ -109,11 +116,6 @@ public class HeroUnit : MonoBehaviour
         if (Vector2.Distance(model.position, targetPoint.position) > 0.05f)
         {
             State = STATE.MOVE;
-        }
-        else if (rangeTarget != null && timeAttack >= data.fireRate)
-        {
-            timeAttack = 0;
-            StartAttackRange();
         }
     }
 

@@ -16,10 +16,14 @@ public class ShopItem : HeroRoom
 
     ButtonShopItem selected;
 
+    public ShopItem()
+    {
+        label = "shop item";
+    }
+
     void Awake()
     {
         instance = this;
-        label = "shop item";
     }
 
     public void Init(ButtonShopItem button)

@@ -56,18 +56,19 @@ public class TowerBase : MonoBehaviour
         return data.GetDamage();
     }
 
+    /// <summary>A skill stops at the three levels its data has.</summary>
     public virtual void UpgradeSkill(int index)
     {
         switch (index)
         {
             case 1:
-                skill1++;
+                skill1 = Mathf.Min(skill1 + 1, 3);
                 break;
             case 2:
-                skill2++;
+                skill2 = Mathf.Min(skill2 + 1, 3);
                 break;
             case 3:
-                skill3++;
+                skill3 = Mathf.Min(skill3 + 1, 3);
                 break;
         }
     }

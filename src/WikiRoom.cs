@@ -3,7 +3,7 @@
 /// </summary>
 public class WikiRoom : HeroRoom
 {
-    void Awake()
+    public WikiRoom()
     {
         label = "wiki room";
     }

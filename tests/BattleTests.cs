@@ -178,6 +178,12 @@ public class BattleTests : Play
         Run("wait 0.5");
         Vector3 d = tiny.transform.position - at;
         Assert.True(d.x < -0.2f && Math.Abs(d.y) < -d.x);
+
+        Run("scene Map10", "click Indicator0 StartWave", "wait 23");
+        snail = (WaterSnail)Enemies(Ty.WATER_SNAIL)[0];
+        snail.TakeDamage(10000);
+        Run("wait 0.1");
+        Assert.Equal(EnemyBase.STATE.DEATH, snail.State);
     }
 
     [Fact]

@@ -147,9 +147,10 @@ public class EndTests : Play
     }
 
     [Fact]
-    public void Victory_AReplaySavesStarsAndModeKeepsProgressAndMap11UnlocksPodi()
+    public void Victory_AWorseReplayKeepsTheBestStarsSavesModeKeepsProgressAndMap11UnlocksPodi()
     {
         PlayerPrefs.SetInt("current_level", 12);
+        PlayerPrefs.SetInt("stars_11", 3);
         PlayerPrefs.SetInt("game_mode", 2);
         Open(11);
         Run("wait 2");
@@ -158,7 +159,7 @@ public class EndTests : Play
         Until(() => On("VictoryButtons"), 5);
         Assert.True(On("VictoryStar2") && !On("VictoryStar3"));
         Assert.Equal(("Kill: 1", "Exp: 7"), (Txt("VictoryKill"), Txt("VictoryExp")));
-        Assert.Equal(2, PlayerPrefs.GetInt("stars_11"));
+        Assert.Equal(3, PlayerPrefs.GetInt("stars_11"));
         Assert.Equal(2, PlayerPrefs.GetInt("done_mode_11"));
         Assert.Equal(12, PlayerPrefs.GetInt("current_level"));
         Assert.True(Constant.IsUnlockHero(Hero.PODI));

@@ -75,7 +75,7 @@ public class MenuAndMapTests : Play
 
         MapController.firstIndex = 3;
         Run("scene MapSelect", "wait 1");
-        Assert.True(On("ShopItem"));
+        Assert.True(On("ShopItem") && Logged("shop item"));
         Assert.False(On("UpgradeRoom"));
         Assert.Equal(0, MapController.firstIndex);
     }

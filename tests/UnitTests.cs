@@ -15,10 +15,15 @@ public class UnitTests : Play
     public void Hammer_HitsWhatIsInRangeAndItsIceChargeFreezes()
     {
         Run("scene Map1", "click Tutorial OnClose", "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 1",
-            "click Hammer UpgradeSkill 1", "click Indicator0 StartWave", "wait 4", "click Indicator0 StartWave", "wait 1");
+            "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 2",
+            "click Indicator0 StartWave", "wait 4", "click Indicator0 StartWave", "wait 1");
+        Get<Collider2D>("HammerFire").radius = 2; // the fire covers the hammer's reach
         var snail = Get<EnemyBase>("WATER_SNAIL").unitBody;
         Until(() => snail.Health < 200);
         Assert.Equal(200 - 24, snail.Health); // 35 less its 30% armor
+        Until(() => On("HammerFire"), 30);
+        Host.Frame();
+        Assert.NotEmpty(Get<HammerFire>("HammerFire").listEnemy);
         Until(snail.IsFreeze, 20);
         Host.Frame();
         Assert.True(snail.frozenEff.activeSelf);
@@ -94,7 +99,7 @@ public class UnitTests : Play
     public void CaptainLeo_ReadySkillsFireAsItsCodeOrdersThem()
     {
         var order = new List<string>();
-        string[] shots = { "ShockWave", "LeoBulletSkill3", "LeoExplosion", "LeoBoom", "LeoBullet" };
+        string[] shots = { "ShockWave", "LeoBoom", "LeoBulletSkill3", "LeoExplosion", "LeoBullet" };
         Run("scene Map3", "wait 25", "click Indicator0 StartWave");
         Until(() => { order.AddRange(shots.Where(s => !order.Contains(s) && Find(s) != null)); return order.Count == 5; }, 60);
         Assert.Equal(shots, order);
@@ -111,6 +116,10 @@ public class UnitTests : Play
         Until(() => zack.body.buffValue == 0.1f, 5);
         Assert.Equal(15, zack.GetDamage());
         Until(() => zack.Kill > 0, 60);
+        EnemyBase foe = WaveManager.Instance.listEnemies[0];
+        int health = foe.unitBody.Health;
+        zack.body.TakeDamage(foe.enemyData.GetDamage(), 0, foe.unitBody);
+        Assert.True(foe.unitBody.Health < health); // the reflect skill
         zack.body.Health = 135;
         Assert.Equal(30, zack.GetDamage());
     }
@@ -119,7 +128,11 @@ public class UnitTests : Play
     public void Nova_SummonsTheRobotWhichFightsDiesAndComesAgain()
     {
         PlayerPrefs.SetInt("selected_hero", 2);
-        Run("scene Map3", "wait 24");
+        Run("scene Map3", "wait 10");
+        GameManager.instance.mainHero.body.InstantKill();
+        Run("wait 14.5");
+        Assert.Null(Find("MegaTone")); // no summon while she lies dead
+        Run("wait 14.5");
         MegaTone robot = Get<MegaTone>("MegaTone");
         Run("click Indicator0 StartWave");
         Until(() => All<EnemyBase>().Any(e => e.target == robot.body));

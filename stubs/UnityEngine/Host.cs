@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// What Unity does around the scripts. Frame order: Start for new behaviours, Update, Invokes, coroutines,
-    /// Animators, OnFrame, triggers, then scene loads. Everything runs in creation order.
+    /// Animators, OnFrame, Start for behaviours new since, triggers, then scene loads. Everything runs in creation order.
     /// </summary>
     public static class Host
     {
@@ -79,9 +79,8 @@ namespace UnityEngine
                 Time.unscaledDeltaTime = dt;
                 Time.deltaTime = dt * Time.timeScale;
                 now += Time.deltaTime;
+                StartNew();
                 var live = objects.Where(g => g.Live).SelectMany(g => g.components).OfType<Behaviour>().ToList();
-                foreach (Behaviour b in live)
-                    if (b is MonoBehaviour && b.on && !b.started) { b.started = true; Call(b, "Start"); }
                 foreach (Behaviour b in live)
                     if (b is MonoBehaviour && b.on && b.started) Call(b, "Update");
                 foreach (Invocation i in invokes.Where(i => i.at <= now + Eps).OrderBy(i => i.at).ToList())
@@ -91,6 +90,7 @@ namespace UnityEngine
                 foreach (Behaviour b in live)
                     if (b is Animator a && a.on) a.Advance();
                 OnFrame?.Invoke();
+                StartNew();
                 Triggers();
                 foreach (AsyncOperation op in loads.ToArray())
                 {
@@ -114,6 +114,13 @@ namespace UnityEngine
                 keys.Clear();
                 mouseUp.Clear();
             }
+        }
+
+        /// <summary>Start for the behaviours switched on since the last call, as Unity runs it before their first Update or trigger.</summary>
+        static void StartNew()
+        {
+            foreach (Behaviour b in objects.Where(g => g.Live).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+                if (b.on && !b.started) { b.started = true; Call(b, "Start"); }
         }
 
         /// <summary>Frames until that much unscaled time has passed.</summary>
