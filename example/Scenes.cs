@@ -250,7 +250,7 @@ public static class Scenes
         var b = Add<ButtonUpgrade>(n, parent, level, (int)type);
         b.type = type;
         b.level = level;
-        b.value = level;
+        b.value = type == Constant.TOWER_TYPE.BASE ? 0 : level;
         b.disable = Obj(n + "Locked", b.transform);
         b.bgPoint = Obj(n + "Bg", b.transform);
         b.txtPoint = Label(n + "Cost", b.transform);
@@ -351,6 +351,12 @@ public static class Scenes
             W(30, "0,1", S(5, 1, Ty.WATER_SNAIL, 0.5f), S(-1, 2, Ty.WATER_TINY)),
             W(50, "1", S(6, 1, Ty.WATER_SPAWN, 1), S(-2, 2, Ty.WATER_SMALL)),
         };
+        // Map11 starts under 250 coins and ends on a wave that Normal mode holds and Impossible mode does not.
+        if (n == 11)
+        {
+            wave.firstCoin = 200;
+            wave.listWave.Add(W(70, "0,1", S(2, 5, Ty.WATER_SPAWN), S(6, 5, Ty.WATER_SPAWN)));
+        }
         Add<CoinManager>("CoinManager", null);
         Label("StartHint", ui, "Tap a flag to call the first wave").gameObject.AddComponent<CheckStart>();
         var clock = Label("WaveTime", ui).gameObject.AddComponent<CheckTimeWave>();
@@ -543,7 +549,7 @@ public static class Scenes
         Col(zack.zone.gameObject, 1, false);
         zack.buffZone = Add<BuffZone>("BuffZone", zack.model);
         Hero<Nova>(HeroData.HERO_TYPE.NOVA, 1, 0, 0, 0, 0);
-        Hero<HeroUnit>(HeroData.HERO_TYPE.PODI);
+        Hero<Nova>(HeroData.HERO_TYPE.PODI);
         var robot = Prefab("NOVA/MegaTone").AddComponent<MegaTone>();
         robot.body = Body(robot.gameObject);
         robot.anim = Anim(robot.gameObject, "attack", "death");

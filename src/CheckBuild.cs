@@ -11,17 +11,13 @@ public class CheckBuild : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the build marker once coins drop below 250 during a level. Nothing here shows it
-    /// again.
+    /// Hides the build marker while coins are below 250 during a level, and shows it again at 250.
     /// </summary>
     void CoinManager_instance_OnCoinChanged()
     {
         if (WaveManager.Instance != null)
         {
-            if (CoinManager.instance.Coin < 250)
-            {
-                gameObject.SetActive(false);
-            }
+            gameObject.SetActive(CoinManager.instance.Coin >= 250);
         }
     }
 

@@ -48,7 +48,7 @@ public class EnemyBase : MonoBehaviour
         enemyData = GameData.GetInstance().enemyDic[type.ToString()];
         // Set before the body's Init, so WaterSpawn's OnChangeState cannot overwrite the new armor.
         State = STATE.MOVE;
-        unitBody.Init(gameObject, enemyData.GetDamage(), enemyData.fireRate, enemyData.health, enemyData.velocity, enemyData.armor);
+        unitBody.Init(gameObject, enemyData.GetDamage(), enemyData.fireRate, enemyData.health * (GameManager.instance.gameMode == 2 ? 2 : 1), enemyData.velocity, enemyData.armor);
         path.Init(pathName, index);
     }
 

@@ -58,6 +58,7 @@ public class MapController : MonoBehaviour {
 
 		Constant.LogAnalytics("Saga", "current level", "map " + current_level, 0);
 		Constant.LogUserProperty("Current_level", current_level.ToString());
+		rubyTxt.text = CoinManager.GetInstance().Gem.ToString();
 
 
 		if (firstIndex == 1) {

@@ -44,6 +44,7 @@ public class ShopItem : HeroRoom
         if (coin.Gem >= selected.price)
         {
             coin.Gem -= selected.price;
+            MapController.instance.rubyTxt.text = coin.Gem.ToString();
             selected.OnBuy();
         }
     }

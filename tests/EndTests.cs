@@ -70,6 +70,10 @@ public class EndTests : Play
         Run("click GameOver OnMoreHeroes", "wait 5");
         Assert.Equal("MapSelect", Application.loadedLevelName);
         Assert.True(On("UpgradeRoom"));
+
+        PlayerPrefs.SetInt("game_mode", 2); // enemies with twice the health break through Map11's last wave
+        Run("scene Map11", "click Indicator0 StartWave");
+        Until(() => On("GameOver"), 200);
     }
 
     [Fact]
@@ -120,14 +124,12 @@ public class EndTests : Play
     [Fact]
     public void SmallParts_BuildMarkerSortingLayerRotationAndUnlockPopup()
     {
+        Run("scene Map11", "click Indicator0 StartWave");
+        Until(() => !On("BuildMarker1"), 30); // under 250 coins
+        Until(() => On("BuildMarker1") && Get<SpriteRenderer>("BuildMarker1").enabled, 60);
         Run("scene Map6", "wait 2");
         Assert.Equal("Bullets", Get<SpriteRenderer>("Decor").sortingLayerName);
         Assert.True(Find("WindmillFlag").transform.eulerAngles == Vector3.zero);
-        Assert.True(Get<SpriteRenderer>("BuildMarker1").enabled);
-        CoinManager.instance.Coin = 250;
-        Assert.True(On("BuildMarker1"));
-        CoinManager.instance.Coin = 249;
-        Assert.False(On("BuildMarker1"));
 
         Run("click GameManager OnVictory", "wait 2.1");
         Assert.Equal("Unlocked: Lightning Tower", Txt("UnlockTitle"));

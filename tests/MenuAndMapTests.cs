@@ -138,7 +138,8 @@ public class MenuAndMapTests : Play
         Assert.True(On("UpgradeRoom") && On("Up_CANON2Bg") && On("Up_CANON3Locked"));
         Assert.False(On("Up_CANON1Bg") || On("Up_CANON1Locked") || On("Up_CANON1Cost"));
         Assert.Equal("5", Txt("UpgradePoints"));
-        Run("click Up_CANON2 OnClick");
+        Run("click Up_BASE1 OnClick", "click InfoUpgrade OnUpgrade", "click Up_CANON2 OnClick");
+        Assert.Equal("5", Txt("UpgradePoints"));
         Assert.Equal("Canon 2", Txt("UpgradeTitle"));
         Assert.Equal("2", Txt("UpgradeCost"));
         Run("click InfoUpgrade OnUpgrade");
@@ -173,12 +174,13 @@ public class MenuAndMapTests : Play
     {
         PlayerPrefs.SetInt("gem", 25);
         Run("scene MapSelect", "click Map OnShopItemClick", "wait 1");
-        Assert.True(On("ShopItem"));
+        Assert.True(On("ShopItem") && Txt("Ruby") == "25");
         Run("click Shop_BOOM OnClick");
         Assert.Equal("Nuke", Txt("ShopName"));
         Assert.Equal("20", Txt("ShopPrice"));
         Run("click ShopItem OnBuy", "click ShopItem OnBuy");
         Assert.Equal(5, Pref("gem"));
+        Assert.Equal("5", Txt("Ruby"));
         Assert.Equal(1, Pref("item_BOOM"));
         Assert.Equal("x1", Txt("Shop_BOOMCount"));
         Assert.True(Logged("BOOM"));

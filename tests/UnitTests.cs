@@ -93,6 +93,10 @@ public class UnitTests : Play
         Run("tap 668 220", "wait 2");
         Assert.True(hero.model.position == new Vector3(1, -1, 0));
         Assert.False(On("HeroInfoSelected"));
+
+        PlayerPrefs.SetInt("selected_hero", 3);
+        Run("scene Map3", "wait 4", "click Indicator0 StartWave");
+        Until(() => GameManager.instance.mainHero.Kill > 0); // PODI's plain shot
     }
 
     [Fact]
