@@ -256,9 +256,9 @@ public class EnemyBase : MonoBehaviour
         timeStun = Mathf.Max(timeStun, time);
     }
 
-    public void InitShock(float time = 1f)
+    public void InitShock()
     {
-        InitStun(time);
+        InitStun(1f);
     }
 
     public void InitFire()
@@ -267,16 +267,12 @@ public class EnemyBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Speed is multiplied by percent until CancelSlow, or for time seconds when time is given.
+    /// Speed is multiplied by percent until CancelSlow.
     /// </summary>
-    public void InitSlow(float percent, float time = 0)
+    public void InitSlow(float percent)
     {
         isSlow = true;
         slowPercent = percent;
-        if (time > 0)
-        {
-            Invoke("CancelSlow", time);
-        }
     }
 
     public void CancelSlow()

@@ -32,7 +32,6 @@ public class InfoUpgrade : MonoBehaviour
             UpgradeRoom.instance.Points -= node.value;
             // SetUpgradeLevel notifies the node buttons, so node.canUpgrade is updated before Init.
             UpgradeRoom.instance.SetUpgradeLevel(node.type, node.level);
-            Constant.LogAnalytics("Upgrade Room", "upgrade", node.type + "" + node.level);
             SoundManager.PlaySound("unlock");
             Init(node);
         }

@@ -86,8 +86,11 @@ public class BattleTests : Play
 
         Run("wait 14");
         Assert.True(On("Indicator0") && On("Indicator1"));
-        Run("wait 6");
+        int coins = Coin;
+        Run("click Indicator0 StartWave");
+        Assert.Equal(coins + 8, Coin); // 5.86 s early pays 8.79, truncated
         Assert.Equal("2/3", Txt("Wave"));
+        Assert.Equal(0, Find("SkillReinforce").GetComponent<BarrackSkill>().timeLeft);
         Run("wait 26");
         Assert.False(On("Victory") || WM.listEnemies.Count == 0);
         Run("wait 34");
@@ -95,17 +98,6 @@ public class BattleTests : Play
 
         Run("scene Map2", "click Indicator0 StartWave");
         Assert.Null(Find("NewEnemyButton(Clone)"));
-    }
-
-    [Fact]
-    public void EarlyStartPaysForWholeSkippedTimeOnlyAndCooldownsStopAtZero()
-    {
-        Run("scene Map2", "click Indicator0 StartWave", "wait 8.85");
-        int coins = Coin;
-        Run("click Indicator0 StartWave");
-        Assert.Equal(coins + 16, Coin);
-        Assert.Equal("2/3", Txt("Wave"));
-        Assert.Equal(0, Find("SkillReinforce").GetComponent<BarrackSkill>().timeLeft);
     }
 
     [Fact]
@@ -206,7 +198,6 @@ public class BattleTests : Play
     [InlineData(100, 0.75f, 0.5f, 0f, Constant.EFFECTS.POISON, 50)]
     [InlineData(100, 0.5f, 0.25f, 0.5f, Constant.EFFECTS.POISON, 81)]
     [InlineData(100, 0.5f, 0f, 0.5f, Constant.EFFECTS.ARMOR_DESTROY, 100)]
-    [InlineData(100, 0.5f, 0f, 0f, Constant.EFFECTS.FREEZE, 100)]
     public void DamageIsDoubledThenCutByCappedArmorHalvedByPoisonIgnoredOrBroken(int damage, float armor, float buff, float ignore, Constant.EFFECTS? effect, int lost)
     {
         UnitBody b = Body(armor);

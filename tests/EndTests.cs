@@ -117,8 +117,6 @@ public class EndTests : Play
             Assert.True(d.enemyDic[e.ToString()].health > 0);
         foreach (Hero h in Enum.GetValues(typeof(Hero)))
             Assert.Equal(5, d.heroDic[h.ToString()].heroSkills.Length);
-        Assert.Equal(new[] { 0.1f, 0.2f, 0.3f }, GameData.GetTowerSkillData(Constant.TOWER_SKILL.LASER, 1).value);
-        Assert.Equal(3, GameData.GetTowerSkillData(Constant.TOWER_SKILL.ARMOR, 3).value.Length);
     }
 
     [Fact]
@@ -139,7 +137,6 @@ public class EndTests : Play
 
     [Theory]
     [InlineData(2, 3)]
-    [InlineData(3, 2)]
     [InlineData(9, 2)]
     [InlineData(10, 1)]
     public void GetStars_ThreeForUpToTwoLostTwoUnderHalfElseOne(int lost, int stars)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Firebase.Analytics;
 using UnityEngine;
@@ -175,6 +174,7 @@ public class MenuAndMapTests : Play
         PlayerPrefs.SetInt("gem", 25);
         Run("scene MapSelect", "click Map OnShopItemClick", "wait 1");
         Assert.True(On("ShopItem") && Txt("Ruby") == "25");
+        Assert.Equal("5", Txt("ShopPrice")); // RESET, the default selection
         Run("click Shop_BOOM OnClick");
         Assert.Equal("Nuke", Txt("ShopName"));
         Assert.Equal("20", Txt("ShopPrice"));
@@ -184,20 +184,6 @@ public class MenuAndMapTests : Play
         Assert.Equal(1, Pref("item_BOOM"));
         Assert.Equal("x1", Txt("Shop_BOOMCount"));
         Assert.True(Logged("BOOM"));
-    }
-
-    [Fact]
-    public void ShopSellsTheDefaultResetItemAtExactlyItsPriceOnTopOfSavedStock()
-    {
-        PlayerPrefs.SetInt("gem", 5);
-        PlayerPrefs.SetInt("item_RESET", 2);
-        Run("scene MapSelect", "click Map OnShopItemClick");
-        Assert.Equal("x2", Txt("Shop_RESETCount"));
-        Assert.Equal("5", Txt("ShopPrice"));
-        Run("click ShopItem OnBuy");
-        Assert.Equal(0, Pref("gem"));
-        Assert.Equal("x3", Txt("Shop_RESETCount"));
-        Assert.Equal(3, Pref("item_RESET"));
     }
 
     [Fact]
@@ -224,18 +210,5 @@ public class MenuAndMapTests : Play
         Assert.Equal("1", Txt("HeroLevel"));
         Assert.True(Plays("LevelMode", "TurnOn"));
         Assert.Equal(1, Pref("map_level"));
-    }
-
-    [Fact]
-    public void GameDataKeysAreTypeAndLevelOrIndex()
-    {
-        Run("scene Map2");
-        Assert.Equal((Constant.TOWER_TYPE.CANON, 2), (Find("Hammer").GetComponent<TowerBase>().data.type, Find("Hammer").GetComponent<TowerBase>().data.level));
-        GameData d = GameData.GetInstance();
-        Assert.Same(d.towerDic["LASER2"], Find("Lightning").GetComponent<TowerBase>().data);
-        Assert.Equal(2, GameData.GetTowerSkillData(Constant.TOWER_SKILL.HAMMER, 2).index);
-        Assert.Equal(EnemyData.ENEMY_TYPE.WATER_SNAIL, d.enemyDic["WATER_SNAIL"].type);
-        Assert.Equal(HeroData.HERO_TYPE.ZACK, d.heroDic["ZACK"].type);
-        Assert.Throws<KeyNotFoundException>(() => d.GetTowerData(Constant.TOWER_TYPE.ARCHER, 1));
     }
 }

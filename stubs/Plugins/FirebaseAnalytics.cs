@@ -25,7 +25,6 @@ namespace Firebase.Analytics
             Host.Log("Firebase " + name + " " + string.Join(", ", (object[])parameters));
         }
 
-        public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void SetUserProperty(string name, string property) => LogEvent("user_property", new Parameter(name, property));
     }
 }

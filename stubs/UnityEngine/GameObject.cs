@@ -11,8 +11,6 @@ namespace UnityEngine
         internal bool active = true, inScene = true;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -21,6 +21,7 @@ namespace UnityEngine
         internal class Invocation { public MonoBehaviour owner; public string method; public double at; }
 
         const double Eps = 1e-4;
+        const float dt = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -70,7 +71,7 @@ namespace UnityEngine
             Build(build);
         }
 
-        public static void Frame(float dt = 0.02f)
+        public static void Frame()
         {
             inFrame = true;
             try
@@ -124,9 +125,9 @@ namespace UnityEngine
         }
 
         /// <summary>Frames until that much unscaled time has passed.</summary>
-        public static void Run(float seconds, float dt = 0.02f)
+        public static void Run(float seconds)
         {
-            for (int i = 0, n = (int)Math.Ceiling(seconds / dt - 1e-3); i < n; i++) Frame(dt);
+            for (int i = 0, n = (int)Math.Ceiling(seconds / dt - 1e-3); i < n; i++) Frame();
         }
 
         public static void PressKey(KeyCode k) => keys.Add(k);

@@ -12,10 +12,8 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Host.Instantiate(original, null, null, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Instantiate(original, parent, null, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Instantiate(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.Instantiate(original, parent, position, rotation);
 
         public static void Destroy(Object obj) => Host.Destroy(obj);
 

@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion();
 
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
         public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.eulerAngles + b.eulerAngles);
