@@ -20,7 +20,8 @@ public class Nova : HeroUnit
     public override void DoUpdate()
     {
         base.DoUpdate();
-        // The cooldown counts only while no robot is out and she lives, so it starts again when the robot dies.
+        // The cooldown counts only while no robot is out and she lives, so it starts again when the
+        // robot dies.
         if (skillLevel[0] > 0 && robot == null && State != STATE.DEATH)
         {
             skillTimeCount[0] += Time.deltaTime;
