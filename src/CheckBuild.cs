@@ -8,6 +8,7 @@ public class CheckBuild : MonoBehaviour
     {
         spr = GetComponent<SpriteRenderer>();
         CoinManager.GetInstance().OnCoinChanged += new CoinManager.SomeVoidFunction(this.CoinManager_instance_OnCoinChanged);
+        CoinManager_instance_OnCoinChanged();
     }
 
     /// <summary>

@@ -238,6 +238,11 @@ public class HeroUnit : MonoBehaviour
 
     void OnTap(Gesture gesture)
     {
+        // A tap that selected another UI (a slot) in the same frame is not a walk.
+        if (GameManager.instance.GetSelectedUI() != gameObject)
+        {
+            return;
+        }
         Vector3 pos = Camera.main.ScreenToWorldPoint(gesture.position);
         pos.z = 0;
         targetPoint.position = pos;

@@ -122,8 +122,9 @@ public class EndTests : Play
     [Fact]
     public void SmallParts_BuildMarkerSortingLayerRotationAndUnlockPopup()
     {
-        Run("scene Map11", "click Indicator0 StartWave");
-        Until(() => !On("BuildMarker1"), 30); // under 250 coins
+        Run("scene Map11", "wait 0.1");
+        Assert.False(On("BuildMarker1")); // 200 coins before any wave call
+        Run("click Indicator0 StartWave");
         Until(() => On("BuildMarker1") && Get<SpriteRenderer>("BuildMarker1").enabled, 60);
         Run("scene Map6", "wait 2");
         Assert.Equal("Bullets", Get<SpriteRenderer>("Decor").sortingLayerName);

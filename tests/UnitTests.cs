@@ -93,6 +93,8 @@ public class UnitTests : Play
         Run("tap 668 220", "wait 2");
         Assert.True(hero.model.position == new Vector3(1, -1, 0));
         Assert.False(On("HeroInfoSelected"));
+        Run("click HeroInfo OnClick", "tap 118 120", "wait 2");
+        Assert.True(hero.model.position == new Vector3(1, -1, 0)); // the slot's tap is not a walk
 
         PlayerPrefs.SetInt("selected_hero", 3);
         Run("scene Map3", "wait 4", "click Indicator0 StartWave");
