@@ -131,8 +131,9 @@ public class GameManager : MonoBehaviour
             {
                 MyPool.SpawnObj("Effects", "ShipDeliver", heroPoint.transform.position, Quaternion.Euler(Vector3.forward * 90));
                 yield return new WaitForSeconds(0.25f);
-                // Without a ship a second hero is spawned at the hero point.
-                SpawnHero(heroPoint.transform.position);
+                // Without a ship the hero spawned off-screen is moved to the hero point.
+                mainHero.transform.position = heroPoint.transform.position + new Vector3(0.75f, 0.65f, 0);
+                mainHero.targetPoint.position = heroPoint.transform.position;
                 mainHero.Init();
                 heroInfos[0].Init(mainHero);
             }
