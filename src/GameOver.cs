@@ -21,8 +21,9 @@ public class GameOver : MonoBehaviour
         Constant.LogAnalytics(Application.loadedLevelName, "gameover", "call rocket: " + GameManager.instance.rocketCount, 0);
         Constant.LogAnalytics(Application.loadedLevelName, "gameover", "call reforcement: " + GameManager.instance.reforcementCount, 0);
         Constant.LogAnalytics(Application.loadedLevelName, "gameover", "current wave: " + WaveManager.Instance.CurrentWave, 0);
-        // Assumes a hero was deployed; mainHero is null otherwise.
-        Constant.LogAnalytics(Application.loadedLevelName, "gameover", GameManager.instance.mainHero.heroType + " lv"+ GameManager.instance.mainHero.Level, 0);
+        // The hero is logged only if one was deployed.
+        if (GameManager.instance.mainHero != null)
+            Constant.LogAnalytics(Application.loadedLevelName, "gameover", GameManager.instance.mainHero.heroType + " lv"+ GameManager.instance.mainHero.Level, 0);
         Constant.LogFirebaseEvent(Application.loadedLevelName, new Parameter("Status", "game_over"));
 
         int totalStar = 0;

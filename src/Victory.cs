@@ -32,8 +32,11 @@ public class Victory : MonoBehaviour {
         int star = GameManager.instance.GetStars ();
 		anim.Play ("play", 0, 0);
 		txtGems.text = "0";
-		txtHero.text = GameManager.instance.mainHero.heroType.ToString();
-		icon.sprite = GameManager.instance.mainHero.icon;
+		// Without a deployed hero its name, icon, log and totals are skipped.
+		if (GameManager.instance.mainHero != null) {
+			txtHero.text = GameManager.instance.mainHero.heroType.ToString();
+			icon.sprite = GameManager.instance.mainHero.icon;
+		}
 		txtExp.text = "Exp: 0";
 		txtKill.text = "Kill: 0";
 		StartCoroutine (DrawStar (star));
@@ -44,7 +47,8 @@ public class Victory : MonoBehaviour {
 		if (Constant.GetCurrentLevel () == LevelInfo.selectedLevel) {
 			Constant.SetCurrentLevel (LevelInfo.selectedLevel + 1);
 		}
-		Constant.LogAnalytics (Application.loadedLevelName, "victory", GameManager.instance.mainHero.heroType + " lv" + GameManager.instance.mainHero.Level);
+		if (GameManager.instance.mainHero != null)
+			Constant.LogAnalytics (Application.loadedLevelName, "victory", GameManager.instance.mainHero.heroType + " lv" + GameManager.instance.mainHero.Level);
 		Constant.LogAnalytics (Application.loadedLevelName, "victory", "star: " + star);
 		Constant.LogAnalytics (Application.loadedLevelName, "victory", "health: " + GameManager.instance.heart);
 		Constant.LogAnalytics (Application.loadedLevelName, "victory", "gem: " + CoinManager.instance.GemGame);
@@ -111,10 +115,10 @@ public class Victory : MonoBehaviour {
 			// seconds; gems set the end, where exp and kill show the hero's totals.
 			if (countGem < CoinManager.instance.GemGame) {
 				countGem += (CoinManager.instance.GemGame / 2f * Time.unscaledDeltaTime);
-				if (countExp < GameManager.instance.mainHero.ExpAcquire) {
+				if (GameManager.instance.mainHero != null && countExp < GameManager.instance.mainHero.ExpAcquire) {
 					countExp += (GameManager.instance.mainHero.ExpAcquire / 2f * Time.unscaledDeltaTime);
 				}
-				if (countKill < GameManager.instance.mainHero.Kill) {
+				if (GameManager.instance.mainHero != null && countKill < GameManager.instance.mainHero.Kill) {
 					countKill += (GameManager.instance.mainHero.Kill / 2f * Time.unscaledDeltaTime);
 				}
 				txtGems.text = Mathf.Floor (countGem) + "";
@@ -123,8 +127,10 @@ public class Victory : MonoBehaviour {
 			} else {
 				canCount = false;
 				txtGems.text = CoinManager.instance.GemGame + "";
-				txtExp.text = "Exp: " + GameManager.instance.mainHero.ExpAcquire;
-				txtKill.text = "Kill: " + GameManager.instance.mainHero.Kill;
+				if (GameManager.instance.mainHero != null) {
+					txtExp.text = "Exp: " + GameManager.instance.mainHero.ExpAcquire;
+					txtKill.text = "Kill: " + GameManager.instance.mainHero.Kill;
+				}
 				bts.gameObject.SetActive (true);
 			}
 		}
