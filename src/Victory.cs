@@ -88,9 +88,9 @@ public class Victory : MonoBehaviour {
     }
 
     void OnCompleteAds() {
-        // Stops the count-up so it cannot overwrite the doubled total shown here.
-        canCount = false;
         CoinManager.instance.AddGem(CoinManager.instance.GemGame);
+        // The count-up jumps to its end, which shows the doubled total and the buttons.
+        countGem = CoinManager.instance.GemGame;
         txtGems.text = CoinManager.instance.GemGame.ToString();
     }
 
