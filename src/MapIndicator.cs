@@ -19,7 +19,8 @@ public class MapIndicator : MonoBehaviour {
 	Vector3 originalPosition;
 	Camera mainCam;
 
-	void Start() {
+	// Awake, not Start: an indicator first shown by Active(float) plays its animator at once.
+	void Awake() {
 		anim = GetComponent<Animator>();
 
 		originalPosition = transform.position;
