@@ -116,10 +116,12 @@ public class UnitBody : MonoBehaviour {
 		if (armorBreakEff != null) {
 			MyPool.DespawnObj ("Effects", armorBreakEff.transform);
 			armorBreakEff.SetActive (false);
+			armorBreakEff = null;
 		}
 		if (shiekdEff != null) {
 			MyPool.DespawnObj ("Effects", shiekdEff.transform);
 			shiekdEff.SetActive (false);
+			shiekdEff = null;
 		}
 
 		poisonEff.SetActive (false);
@@ -133,6 +135,7 @@ public class UnitBody : MonoBehaviour {
 		timeDoubleHit = 0;
 		timeArmorDestroy = 0;
         timeBuff = 0;
+        buffValue = 0;
         timeShield = 0;
 		timeFrozen = 0;
 	}
