@@ -537,7 +537,7 @@ public static class Scenes
         spawn.effExplode.gameObject.AddComponent<EnemyExplosion>();
         spawn.spawnPoint = Obj("SpawnPoint", t).transform;
 
-        var leo = Hero<CaptainLeo>(HeroData.HERO_TYPE.CAPTAIN_LEO);
+        var leo = Hero<CaptainLeo>(HeroData.HERO_TYPE.CAPTAIN_LEO, 3, 3, 3, 3, 3);
         leo.attackPoint = Obj("Gun", leo.model, 0.2f, 0.2f).transform;
         leo.muzzle = Add<ParticleSystem>("Muzzle", leo.model);
         leo.skill5Point = Obj("Skill5Point", leo.model, 0, 0.5f).transform;

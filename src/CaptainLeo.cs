@@ -30,14 +30,9 @@ public class CaptainLeo : HeroUnit
     public override void Init ()
     {
         base.Init ();
-        // Level and every skill level are set to fixed values here, after base.Init has run.
-        level = 10;
-        for (int i = 0; i < skillLevel.Length; i++)
-        {
-            skillLevel[i] = 3;
-        }
         // Skill values are indexed by skill level minus one, so skill level 3 reads value[2].
-        body.damageExchance = data.heroSkills[3].value[skillLevel[3] - 1];
+        if (skillLevel[3] > 0)
+            body.damageExchance = data.heroSkills[3].value[skillLevel[3] - 1];
     }
 
     protected override void StartAttackRange ()
