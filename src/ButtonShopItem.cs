@@ -37,8 +37,7 @@ public class ButtonShopItem : MonoBehaviour {
     public void Reset()
     {
         count = Constant.GetShopItemCount(itemType);
-        // Unlike Start and OnBuy, this writes the count without the "x" prefix.
-        txtCount.text = count.ToString();
+        txtCount.text = "x" + count.ToString();
     }
 
     public void OnBuy()

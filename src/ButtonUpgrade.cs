@@ -83,6 +83,7 @@ public class ButtonUpgrade : MonoBehaviour
     void OnDestroy()
     {
         UpgradeRoom.instance.On_ChangeLevel -= UpgradeRoom_instance_On_ChangeLevel;
+        UpgradeRoom.instance.On_Reset -= OnReset;
     }
 
     public void OnClick()

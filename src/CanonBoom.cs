@@ -30,7 +30,7 @@ public class CanonBoom : MonoBehaviour
 		// v0 is chosen so the height offset equals the target's dy at t = tMax. For example, dy 0,
 		// tMax 1 and g 10 give v0 5, with a peak of 1.25 at t 0.5.
 		v0 = (y + tMax * tMax * g * 0.5f)/ tMax;
-		vx = target.x - transform.position.x;
+		vx = (target.x - transform.position.x) / tMax;
 		timecount = 0;
         currentPos = transform.position;
         GetComponent<Rigidbody2D>().AddTorque(Random.Range(-500f,500f));

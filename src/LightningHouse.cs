@@ -31,23 +31,23 @@ public class LightningHouse : MonoBehaviour {
 				timeCount++;
 				// Increments before the coroutine so each entry triggers only once, even across
 				// frames.
-				StartCoroutine(StartAttack());
+				StartCoroutine(StartAttack(timeCount));
 			}
 		}
 	}
-	IEnumerator StartAttack() {
+	IEnumerator StartAttack(int index) {
 		groupSoliderAnim.SetTrigger("talk");
 		yield return new WaitForSeconds(2.5f);
-		Attack();
+		Attack(index);
 	}
 
-	void Attack() {
+	void Attack(int index) {
 		LeanTween.value(gameObject, 0, 1, 3).setOnUpdate((float value) => {
 			Color color = new Color(1f, 1f, 1f, value);
 			lightHouse.color = color;
 		}).setOnComplete(() => {
 			lightHouse.color = new Color(1f, 1f, 1f, 0f);
-			if (timeCount >= targetAttack) {
+			if (index >= targetAttack) {
 				TargetAttack();
 			}
 			else {

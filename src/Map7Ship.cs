@@ -80,7 +80,7 @@ public class Map7Ship : MonoBehaviour {
 	IEnumerator StartBoss() {
 		// Set at once so Update does not start this coroutine again on the next frame.
 		isStart = true;
-		LeanTween.moveLocalY(gate, gate.transform.position.y + 0.4f, 0.5f);
+		LeanTween.moveLocalY(gate, gate.transform.localPosition.y + 0.4f, 0.5f);
 		yield return new WaitForSeconds(0.5f);
 		bossPath.gameObject.SetActive(true);
 	}
