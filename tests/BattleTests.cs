@@ -48,6 +48,7 @@ public class BattleTests : Play
         Assert.Contains(FirebaseAnalytics.Events, e => e.name == "Map2" && "replay".Equals(e.parameters[0].Value));
         Run("wait 1.5");
         Assert.True(On("HeroInfo") && GM.mainHero.IsInit);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<HeroUnit>());
         Assert.True(Vector3.Distance(new Vector3(0.75f, 0.15f, 0), GM.mainHero.transform.position) < 1e-3f);
 
         Run("tap 118 120");
@@ -98,6 +99,11 @@ public class BattleTests : Play
 
         Run("scene Map2", "click Indicator0 StartWave");
         Assert.Null(Find("NewEnemyButton(Clone)"));
+
+        Run("scene Map2");
+        Find("Indicator1").SetActive(false); // hidden before its first frame, so Start has not run
+        Get<MapIndicator>("Indicator1").Active(5);
+        Assert.True(Plays("Indicator1", "IndicatorOpen"));
     }
 
     [Fact]
@@ -230,6 +236,25 @@ public class BattleTests : Play
         b.TakeDamage(100, 0, c);
         Assert.Equal(850, b.Health);
         Assert.Equal(900, c.Health);
+    }
+
+    [Fact]
+    public void APooledBodyComesBackWithoutItsLastLifesBuffShieldOrArmorBreak()
+    {
+        UnitBody a = Body(0), b = Body(0);
+        a.InitBuff(10, 0.5f);
+        a.InitShield();
+        a.InitArmorDestroy();
+        Run("wait 0.1");
+        a.Init(a.gameObject, 0, 1, 1000, 1, 0);
+        a.TakeDamage(100);
+        Assert.Equal(900, a.Health);
+        b.InitShield(); // takes the shield that a's Init put back in the pool
+        a.Init(a.gameObject, 0, 1, 1000, 1, 0);
+        Assert.True(b.shiekdEff.activeSelf);
+        a.InitArmorDestroy();
+        Run("wait 0.1");
+        Assert.True(a.armorBreakEff.activeSelf);
     }
 
     [Fact]

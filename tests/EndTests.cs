@@ -54,6 +54,9 @@ public class EndTests : Play
         Assert.False(On("X2Gem"));
         Run("click Victory OnContinue");
         Assert.Equal("MapSelect", Application.loadedLevelName);
+
+        Run("scene Map1", "click GameManager OnVictory"); // the tutorial is open: no hero yet
+        Until(() => On("VictoryButtons"), 10);
     }
 
     [Fact]
@@ -70,6 +73,9 @@ public class EndTests : Play
         Run("click GameOver OnMoreHeroes", "wait 5");
         Assert.Equal("MapSelect", Application.loadedLevelName);
         Assert.True(On("UpgradeRoom"));
+
+        Run("scene Map1", "click GameManager DecreaseHeart 20"); // the tutorial is open: no hero yet
+        Assert.Equal("Upgrade towers", Txt("GameOverButton"));
 
         PlayerPrefs.SetInt("game_mode", 2); // enemies with twice the health break through Map11's last wave
         Run("scene Map11", "click Indicator0 StartWave");
@@ -177,14 +183,15 @@ public class EndTests : Play
         {
             Open(2);
             Run("wait 2");
-            CoinManager.instance.AddGem(3);
-            Run("click GameManager OnVictory", "wait 2.1");
+            CoinManager.instance.AddGem(30);
+            Run("click GameManager OnVictory", "wait 5");
+            Assert.NotEqual("0", Txt("VictoryGems")); // the count-up runs
             Assert.True(On("X2Gem"));
             Run("click Victory X2Gem");
             Until(() => On("VictoryButtons"), 5);
             Assert.False(On("X2Gem"));
-            Assert.Equal(6, PlayerPrefs.GetInt("gem"));
-            Assert.Equal("6", Txt("VictoryGems"));
+            Assert.Equal(60, PlayerPrefs.GetInt("gem"));
+            Assert.Equal("60", Txt("VictoryGems"));
         }
         finally
         {

@@ -14,6 +14,7 @@ public class UnitTests : Play
     [Fact]
     public void Hammer_HitsWhatIsInRangeAndItsIceChargeFreezes()
     {
+        PlayerPrefs.SetInt("hero_level_CAPTAIN_LEO", 10); // the seeded play this test follows
         Run("scene Map1", "click Tutorial OnClose", "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 1",
             "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 1", "click Hammer UpgradeSkill 2",
             "click Indicator0 StartWave", "wait 4", "click Indicator0 StartWave", "wait 1");
@@ -67,14 +68,15 @@ public class UnitTests : Play
     [Fact]
     public void Hero_FightsLevelsUpSavedDiesRevivesAndWalksWhereTapped()
     {
-        PlayerPrefs.SetInt("hero_exp_CAPTAIN_LEO", 995);
+        PlayerPrefs.SetInt("hero_level_CAPTAIN_LEO", 9);
+        PlayerPrefs.SetInt("hero_exp_CAPTAIN_LEO", 895);
         Run("scene Map3", "wait 4");
         HeroUnit hero = GameManager.instance.mainHero;
-        Assert.Equal("10", Get<Text>("HeroInfoLevel").text);
+        Assert.Equal("9", Get<Text>("HeroInfoLevel").text); // the saved level, as Leo's Init keeps it
         Run("click Indicator0 StartWave");
         Until(() => hero.Kill > 0);
-        Assert.Equal(11, PlayerPrefs.GetInt("hero_level_CAPTAIN_LEO"));
-        Assert.Equal("11", Get<Text>("HeroInfoLevel").text);
+        Assert.Equal(10, PlayerPrefs.GetInt("hero_level_CAPTAIN_LEO"));
+        Assert.Equal("10", Get<Text>("HeroInfoLevel").text);
 
         hero.body.InstantKill();
         Run("wait 7.5");
