@@ -44,25 +44,25 @@ public class ButtonUpgrade : MonoBehaviour
     void Init()
     {
         int upgradeLevel = UpgradeRoom.instance.GetUpgradeLevel(type);
-        ((Component)txtPoint).gameObject.SetActive(true);
+        txtPoint.gameObject.SetActive(true);
         if (level <= upgradeLevel)
         {
             disable.SetActive(false);
             bgPoint.SetActive(false);
-            ((Component)txtPoint).gameObject.SetActive(false);
+            txtPoint.gameObject.SetActive(false);
             canUpgrade = false;
         }else if (level == upgradeLevel + 1)
         {
             disable.SetActive(false);
             bgPoint.SetActive(true);
-            ((Component)txtPoint).gameObject.SetActive(true);
+            txtPoint.gameObject.SetActive(true);
             txtPoint.text = value.ToString();
             canUpgrade = true;
         }else
         {
             disable.SetActive(true);
             bgPoint.SetActive(false);
-            ((Component)txtPoint).gameObject.SetActive(true);
+            txtPoint.gameObject.SetActive(true);
             txtPoint.text = value.ToString();
             canUpgrade = false;
         }

@@ -7,7 +7,7 @@ public class CheckBuild : MonoBehaviour
     void Start ()
     {
         spr = GetComponent<SpriteRenderer>();
-        CoinManager.GetInstance().OnCoinChanged += new CoinManager.SomeVoidFunction(this.CoinManager_instance_OnCoinChanged);
+        CoinManager.GetInstance().OnCoinChanged += CoinManager_instance_OnCoinChanged;
         CoinManager_instance_OnCoinChanged();
     }
 

@@ -71,7 +71,7 @@ public class UnitBody : MonoBehaviour {
 			if (health != value) {
 				health = Mathf.Min (value, healthMax);
 				health = Mathf.Max (0, health);
-                healthBar.localScale = new Vector3(Mathf.Max(0, ((float)health) / (float)healthMax), 1,1);
+                healthBar.localScale = new Vector3(Mathf.Max(0, (float)health / healthMax), 1,1);
                 if (OnChangeHeart!= null) {
 					OnChangeHeart ();
 				}

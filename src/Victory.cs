@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using System;
 
 /// <summary>
 /// Victory screen: saves stars and progress, unlocks heroes on certain maps, then counts up gems,
@@ -56,7 +55,7 @@ public class Victory : MonoBehaviour {
 		Constant.LogAnalytics (Application.loadedLevelName, "victory", "call reforcement: " + GameManager.instance.reforcementCount);
         Firebase.Analytics.Parameter[] FParameters = {
             new Firebase.Analytics.Parameter("Status", "victory"),
-            new Firebase.Analytics.Parameter("Stars", (long)star),
+            new Firebase.Analytics.Parameter("Stars", star),
         };
         Constant.LogFirebaseEvent(Application.loadedLevelName, FParameters);
 
@@ -81,8 +80,7 @@ public class Victory : MonoBehaviour {
     public void X2Gem() {
         btX2Gem.SetActive(false);
        
-        Action h = OnCompleteAds;
-        AdManager.ShowRewardVideo(h, null);
+        AdManager.ShowRewardVideo(OnCompleteAds, null);
 
 
     }

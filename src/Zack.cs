@@ -25,7 +25,7 @@ public class Zack : HeroUnit
     {
         int dmg = data.GetDamage(level);
         // Skill 2 doubles damage when health ratio is at or below the skill's threshold.
-        if (skillLevel[2] > 0 && ((float)body.Health / (float)body.healthMax) <= data.heroSkills[2].value[skillLevel[2] - 1])
+        if (skillLevel[2] > 0 && ((float)body.Health / body.healthMax) <= data.heroSkills[2].value[skillLevel[2] - 1])
         {
             dmg *= 2;
         }
