@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
     {
         mainCam = Camera.main;
         // With a 9.6 high map and orthographic size 3.2, the camera may move 1.6 up or down.
-        yMax = 9.6f / 2f - mainCam.orthographicSize;
+        yMax = HeightMax / 2f - mainCam.orthographicSize;
 		txtHeart.text = heart.ToString ();
         heartMax = heart;
         
