@@ -148,7 +148,7 @@ public class EnemyBase : MonoBehaviour
         anim.Play(State.ToString().ToLower());
     }
 
-    public virtual void TakeDamage(int damage, SoundText.TEXT textSfx = SoundText.TEXT.MAX, float inorgeArmor = 0, UnitBody aBody = null)
+    public virtual void TakeDamage(int damage, SoundText.TEXT textSfx = SoundText.TEXT.MAX, float ignoreArmor = 0, UnitBody aBody = null)
     {
         if (isDeath)
         {
@@ -158,7 +158,7 @@ public class EnemyBase : MonoBehaviour
         {
             MyPool.SpawnObj("Effects", "SoundText", transform.position + Vector3.up * 0.5f, Quaternion.identity).GetComponent<SoundText>().Init(textSfx, transform.position + Vector3.up * 0.5f);
         }
-        unitBody.TakeDamage(damage, inorgeArmor, aBody);
+        unitBody.TakeDamage(damage, ignoreArmor, aBody);
         if (unitBody.Health <= 0)
         {
             Death(aBody);

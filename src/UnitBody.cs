@@ -57,7 +57,7 @@ public class UnitBody : MonoBehaviour {
     float timeBuff;
     float timeShield;
     
-    float tmp;
+    float timePoisonCount;
     int poisonDamage;
 
     float timeBleedCount;
@@ -173,7 +173,7 @@ public class UnitBody : MonoBehaviour {
         }
 	}
 
-	public void TakeDamage (int damage, float irnogeArmor = 0, UnitBody fromBody = null){
+	public void TakeDamage (int damage, float ignoreArmor = 0, UnitBody fromBody = null){
 		timeReneration = 0;
 
 		// Evasion is rolled before the shield check, so a miss shows the MISS text even while
@@ -197,7 +197,7 @@ public class UnitBody : MonoBehaviour {
         if (listEffect.Contains (Constant.EFFECTS.POISON)) {
 			tmpArmor = tmpArmor / 2;
 		}
-        float tmpArmor1 = tmpArmor * (1 - irnogeArmor);
+        float tmpArmor1 = tmpArmor * (1 - ignoreArmor);
 		// Armor break and freeze drop armor to zero regardless of ignore-armor; for example 100
 		// damage against 0.5 armor deals 50, or 100 while frozen.
 		if (listEffect.Contains (Constant.EFFECTS.ARMOR_DESTROY) || listEffect.Contains (Constant.EFFECTS.FREEZE)) {
@@ -378,11 +378,11 @@ public class UnitBody : MonoBehaviour {
 		poisonEff.SetActive (timePoison > 0);
         if (timePoison > 0)  {
             timePoison -= Time.deltaTime;
-            tmp += Time.deltaTime;
+            timePoisonCount += Time.deltaTime;
             // Poison ticks once per accumulated second through TakeDamage, so evasion and shields
             // can still block a tick.
-            if (tmp >= 1)  {
-                tmp--;
+            if (timePoisonCount >= 1)  {
+                timePoisonCount--;
                 TakeDamage(poisonDamage, 0);
             }
         } else if(listEffect.Contains(Constant.EFFECTS.POISON))  {

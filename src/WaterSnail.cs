@@ -73,7 +73,7 @@ public class WaterSnail : WaterSmall
         }
     }
 
-    public override void TakeDamage(int damage, SoundText.TEXT textSfx = SoundText.TEXT.MAX, float inorgeArmor = 0, UnitBody aBody = null)
+    public override void TakeDamage(int damage, SoundText.TEXT textSfx = SoundText.TEXT.MAX, float ignoreArmor = 0, UnitBody aBody = null)
     {
         if (State == STATE.ENLARGE)
         {
@@ -83,7 +83,7 @@ public class WaterSnail : WaterSmall
         }
         else
         {
-            base.TakeDamage(damage, textSfx, inorgeArmor, aBody);
+            base.TakeDamage(damage, textSfx, ignoreArmor, aBody);
         }
     }
 
