@@ -14,9 +14,9 @@ public class HammerFire : MonoBehaviour {
     int damage = 150;
     public void Init(float time)
     {
-        // tmp resets so a reused object waits a full tick before its first damage.
+        // timeCount resets so a reused object waits a full tick before its first damage.
         Invoke("Deactive", time);
-        tmp = 0;
+        timeCount = 0;
     }
 
     void Deactive()
@@ -28,14 +28,14 @@ public class HammerFire : MonoBehaviour {
         }
     }
 
-    float tmp = 0;
+    float timeCount = 0;
     void Update()
     {
-        tmp += Time.deltaTime;
-        if(tmp > 0.1f)
+        timeCount += Time.deltaTime;
+        if(timeCount > 0.1f)
         {
             // Subtracting keeps leftover time, so ticks stay regular across frames.
-            tmp -= 0.1f;
+            timeCount -= 0.1f;
             for (int i = 0; i < listEnemy.Count; i++)
             {
                 listEnemy[i].InitFire();

@@ -21,10 +21,10 @@ public class LightningBullet : MonoBehaviour {
 	//1 move away to target
 	int step;
 
-	float shockChange;
+	float shockChance;
 	bool canShock;
 
-	public void Init(int pDamage, EnemyBase pTarget, int pCount, float _shockChange = 0f) {
+	public void Init(int pDamage, EnemyBase pTarget, int pCount, float _shockChance = 0f) {
 		damage = pDamage;
 		target = pTarget;
 
@@ -36,9 +36,9 @@ public class LightningBullet : MonoBehaviour {
 		startPoint.localPosition = Vector3.zero;
 		endPoint.localPosition = Vector3.zero;
 
-		shockChange = _shockChange;
+		shockChance = _shockChance;
 		// The shock roll happens once per bolt here, not on hit.
-		canShock = Constant.HasChance(shockChange);
+		canShock = Constant.HasChance(shockChance);
 	}
 
 	void Update() {
@@ -71,7 +71,7 @@ public class LightningBullet : MonoBehaviour {
 								if (Vector2.Distance(target.centerPoint.position, WaveManager.Instance.listEnemies[i].centerPoint.position) < 1) {
 									count--;
 									var aBullet = MyPool.SpawnObj("Bullets", "LightningBullet", target.centerPoint.position, Quaternion.identity);
-									aBullet.GetComponent<LightningBullet>().Init((int)(damage * 0.7f), WaveManager.Instance.listEnemies[i], count, shockChange);
+									aBullet.GetComponent<LightningBullet>().Init((int)(damage * 0.7f), WaveManager.Instance.listEnemies[i], count, shockChance);
 									break;
 								}
 							}

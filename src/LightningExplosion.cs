@@ -14,8 +14,8 @@ public class LightningExplosion : MonoBehaviour {
 		// Turning the collider off stops enemies that walk in later from taking damage.
 		Invoke("HideCollider", 0.1f);
 
-		var anim = MyPool.SpawnObj("Effects", "SoundText", transform.position + Vector3.up * 0.5f, Quaternion.identity).GetComponent<SoundText>();
-		anim.Init(eff, transform.position + Vector3.up * 0.5f);
+		var txt = MyPool.SpawnObj("Effects", "SoundText", transform.position + Vector3.up * 0.5f, Quaternion.identity).GetComponent<SoundText>();
+		txt.Init(eff, transform.position + Vector3.up * 0.5f);
 
 		Invoke("Hide", 1f);
 	}

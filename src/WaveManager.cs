@@ -107,9 +107,9 @@ public class WaveManager : MonoBehaviour
 
     private void Start()
     {
-        char[] sepaator = new char[] { ',', ' ' };
+        char[] separator = new char[] { ',', ' ' };
         if (listWave.Count > 0) {
-            string[] indicator = listWave[0].listPath.Split(sepaator);
+            string[] indicator = listWave[0].listPath.Split(separator);
             for (int i = 0; i < indicator.Length; i++) {
                 if (indicator[i] == string.Empty) {
                     continue;
@@ -192,10 +192,10 @@ public class WaveManager : MonoBehaviour
 
     public void LoadIndicator()
     {
-        char[] sepaator = new char[] { ',', ' '};
+        char[] separator = new char[] { ',', ' '};
         if (currentWave < listWave.Count)
         {
-            string[] indicator = listWave[currentWave].listPath.Split(sepaator);
+            string[] indicator = listWave[currentWave].listPath.Split(separator);
             for (int i = 0; i < indicator.Length; i++)
             {
                 if (indicator[i] == string.Empty)
@@ -231,9 +231,9 @@ public class WaveManager : MonoBehaviour
             // A negative pathIndex picks a random path in group |pathIndex|: -2 gives
             // path5..path8.
             if (aSlot.pathIndex < 0) {
-                int nRate = Mathf.Abs(aSlot.pathIndex) * 4;
-                nRate = Random.Range(nRate - 3, nRate + 1);
-                path = "path" + nRate;
+                int n = Mathf.Abs(aSlot.pathIndex) * 4;
+                n = Random.Range(n - 3, n + 1);
+                path = "path" + n;
             }
             aEnemy.GetComponent<EnemyBase>().Init(path);
             listEnemies.Add(aEnemy.GetComponent<EnemyBase>());
